@@ -36,14 +36,19 @@ public class GameTests
         for (int i = 0; i < Math.Round(seconds * 60); i++) Engine.Step(1 / 60f);
     }
 
-    // Plays on walls only, until the first one checks its colours; returns a part of it that is
-    // passable or not.
-    static Collider2D PlayToWall(bool passable)
+    // Plays on walls only, until the first one has checked its colours.
+    static void PlayToWall()
     {
         Gm.obs = [Gm.obs[0]];
         Run("play");
         Wait(1.1f);
-        return Parts.First(p => p.isTrigger == passable);
+    }
+
+    // Steers to the part and climbs through its height, with the physics of the start.
+    static void Cross(Collider2D part)
+    {
+        Run($"touch {(part.transform.position.x + 3) * 80}");
+        Run("wait 3");
     }
 
     [Fact]
@@ -105,7 +110,8 @@ public class GameTests
     [Fact]
     public void PassabilityFollowsThePlayersColour()
     {
-        var solid = PlayToWall(false);
+        PlayToWall();
+        var solid = Parts.First(p => !p.isTrigger);
         Gm.ChangeColor(Array.IndexOf(Gm.obsColor, ColourOf(solid)));
         Wait(0.15f);
         Assert.True(solid.isTrigger);
@@ -132,9 +138,9 @@ public class GameTests
     [Fact]
     public void PassingAPartOfOnesColourScoresAndEveryTenPointsUpToThirtyRaiseTheLevel()
     {
-        var part = PlayToWall(true);
-        Run($"touch {(part.transform.position.x + 3) * 80}");
-        Run("wait 3");
+        PlayToWall();
+        var part = Parts.First(p => p.isTrigger);
+        Cross(part);
         var gm = Gm;
         Assert.Equal(1, gm.score);
         Assert.Equal("1", gm.scoreTxt.text);
@@ -167,9 +173,8 @@ public class GameTests
     [Fact]
     public void HittingAnotherColourEndsTheGame()
     {
-        var part = PlayToWall(false);
-        Run($"touch {(part.transform.position.x + 3) * 80}");
-        Run("wait 3");
+        PlayToWall();
+        Cross(Parts.First(p => !p.isTrigger));
         var gm = Gm;
         float y = gm.player.transform.position.y;
         Wait(0.5f);
