@@ -47,7 +47,7 @@ namespace UnityEngine
         static void Each(Func<MonoBehaviour, bool> due, Action<MonoBehaviour> call)
         {
             foreach (var b in Objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
-                if (!b.destroyed && b.gameObject.activeInHierarchy && due(b)) call(b);
+                if (b.gameObject.activeInHierarchy && due(b)) call(b);
         }
 
         static void Remove(GameObject g)
