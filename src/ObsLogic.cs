@@ -35,17 +35,17 @@ public class ObsLogic : MonoBehaviour {
 			GameObject[] childObjToBeThePlayersColor = GameObject.FindGameObjectsWithTag("HasToBePlayer");
 
 			//We select one of the child objects to make it the player's color.
-			int randomChildReminder = Random.Range(0,childObjToBeThePlayersColor.Length);
-			childObjToBeThePlayersColor[randomChildReminder].GetComponent<SpriteRenderer>().color =
+			int randomChildIndex = Random.Range(0,childObjToBeThePlayersColor.Length);
+			childObjToBeThePlayersColor[randomChildIndex].GetComponent<SpriteRenderer>().color =
 				gm.playerColor;
-			childObjToBeThePlayersColor[randomChildReminder].GetComponent<Collider2D>().isTrigger = true;
+			childObjToBeThePlayersColor[randomChildIndex].GetComponent<Collider2D>().isTrigger = true;
 
 			for (int i = 0; i < childObjToBeThePlayersColor.Length; i++) {
 				childObjToBeThePlayersColor [i].tag = "Untagged";
 
 				//We make all the rest of the child objects to be colors of the child object is not the same with the
 				//player's color.
-				if (i != randomChildReminder)
+				if (i != randomChildIndex)
 					do {
 						childObjToBeThePlayersColor [i].GetComponent<SpriteRenderer> ().color = gm.obsColor [Random.Range (0, gm.obsColor.Length)];
 					} while(childObjToBeThePlayersColor [i].GetComponent<SpriteRenderer> ().color == gm.playerColor);
