@@ -12,8 +12,8 @@ public class PlayerScript : MonoBehaviour {
 	Vector2 topCorner;
 	public GameManager gm;
 
-	//when the game ends, we stop the player, so "speeding" is holding that info
-	bool speeding;
+	//when the game ends, we stop the player, so "stopped" is holding that info
+	bool stopped;
 	public GameObject GameOverPanel;
 	// Use this for initialization
 	void Start () {
@@ -38,7 +38,7 @@ public class PlayerScript : MonoBehaviour {
 	void Update () {
 
 		//if the game is still on
-		if(!speeding)
+		if(!stopped)
 		{
 			
 			//these two are linked to game's difficulty level
@@ -85,7 +85,7 @@ public class PlayerScript : MonoBehaviour {
 
 		//kill the player
 		moveSpeed = 0;
-		speeding = true;
+		stopped = true;
 
 		//google analystics
 		if (GoogleAnalytics.instance) {
